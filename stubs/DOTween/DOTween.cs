@@ -23,7 +23,8 @@ namespace DG.Tweening {
 		private float startValue;
 		private float endValue;
 		private float duration;
-		private float elapsed;
+		// Kept in double so that a second's worth of 1/60 s frames adds up to a whole second.
+		private double elapsed;
 		private bool started;
 		private Ease ease = Ease.OutQuad;
 		private TweenCallback onStepComplete;
@@ -54,7 +55,7 @@ namespace DG.Tweening {
 			}
 			elapsed += deltaTime;
 			if (elapsed < duration) {
-				float t = elapsed / duration;
+				float t = (float) (elapsed / duration);
 				float eased = (ease == Ease.OutQuint) ? 1 - (float) Math.Pow (1 - t, 5) : 1 - (1 - t) * (1 - t);
 				setter (startValue + (endValue - startValue) * eased);
 				return false;
