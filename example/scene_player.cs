@@ -6,11 +6,13 @@ using System.Globalization;
 using System.Reflection;
 using DG.Tweening;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 public static class scene_player {
 
 	public const int FramesPerSecond = 60;
+	public const int DragFrames = 10;
 	private static scene_main scene;
 
 	public static void Main (string[] args){
@@ -50,6 +52,9 @@ public static class scene_player {
 		}
 		scene.scene_main_obj = holder;
 		scene.DurationCounter.AddComponent<Text> ();
+		scene.scene_setup_duration_counter_hidden.gameObject.AddComponent<scene_setup_counter_drag> ().counterName = "Duration";
+		scene.scene_setup_inspiration_counter_hidden.gameObject.AddComponent<scene_setup_counter_drag> ().counterName = "Inspiration";
+		scene.scene_setup_expiration_counter_hidden.gameObject.AddComponent<scene_setup_counter_drag> ().counterName = "Expiration";
 
 		// Inspector values
 		scene.DurationMinValue = 1;
@@ -137,6 +142,8 @@ public static class scene_player {
 			Input.keyUpThisFrame = (KeyCode) Enum.Parse (typeof (KeyCode), value, true);
 			Run_Frame ();
 			Input.keyUpThisFrame = KeyCode.None;
+		} else if (words[0] == "drag") {
+			Drag (value, float.Parse (words[2], CultureInfo.InvariantCulture));
 		} else if (method != null) {
 			// A tap on the button wired to the method; the value, if any, is its first parameter.
 			ParameterInfo[] parameters = method.GetParameters ();
@@ -149,6 +156,26 @@ public static class scene_player {
 		} else {
 			Console.WriteLine ("unknown action: " + line);
 		}
+	}
+
+	// A finger drags a hidden counter strip by some pixels over a few frames and lifts; the strip's scrollbar
+	// calls its *_Scroll_Change method after each move.
+	private static void Drag (string counter, float pixels){
+		RectTransform strip = (RectTransform) typeof (scene_main).GetField ("scene_setup_" + counter + "_counter_hidden").GetValue (scene);
+		scene_setup_counter_drag handler = strip.gameObject.GetComponent<scene_setup_counter_drag> ();
+		MethodInfo scrollChange = typeof (scene_main).GetMethod (handler.counterName + "_Scroll_Change");
+		PointerEventData pointer = new PointerEventData ();
+		float startX = strip.localPosition.x;
+
+		handler.OnBeginDrag (pointer);
+		for (int move = 1; move <= DragFrames; move++) {
+			pointer.position.x = pixels * move / DragFrames;
+			strip.localPosition.x = startX + pointer.position.x;
+			scrollChange.Invoke (scene, new object[] { false });
+			Run_Frame ();
+		}
+		handler.OnEndDrag (pointer);
+		Run_Seconds (1);
 	}
 
 	/* Screen */

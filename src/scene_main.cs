@@ -441,12 +441,12 @@ public class scene_main : MonoBehaviour {
 		instance.scene_setup_duration_counter_white.localPosition = V3_hidden;
 
 		// Snaps the drag position down to a whole cell and clamps it to the strip's range; the
-		// asymmetric bounds match the +1 offset used when converting to minutes.
-		V3_hidden.x = Mathf.Clamp (V3_hidden.x - (V3_hidden.x % cellWidthDuration), -(DurationSteps / 2 + 1) * cellWidthDuration, (DurationSteps / 2 - 2) * cellWidthDuration);      
+		// upper bound is where the conversion to minutes gives DurationMinValue.
+		V3_hidden.x = Mathf.Clamp (V3_hidden.x - (V3_hidden.x % cellWidthDuration), -(DurationSteps / 2 + 1) * cellWidthDuration, DurationSteps / 2 * cellWidthDuration);      
 
 		// Position maps to value as -(x / cellWidth) * unit + steps / 2 + 1; with 1 to 60 minutes
 		// (60 steps), x = 0 gives 31 minutes.
-		if (Mathf.Abs (V3_hidden.x / cellWidthDuration * DurationSmallestUnit + DurationSteps / 2 + 1) + DurationValue != DurationMaxValue) {
+		if (Mathf.Abs (V3_hidden.x / cellWidthDuration * DurationSmallestUnit + DurationSteps / 2 - 1) + DurationValue != DurationMaxValue) {
 			float tempDurationValue = DurationValue;
 
 			tempDurationValue = -(V3_hidden.x / cellWidthDuration) * DurationSmallestUnit + DurationSteps / 2 + 1;
@@ -464,7 +464,7 @@ public class scene_main : MonoBehaviour {
 		if (endDurationDrag || init) {
 			endDurationDrag = false;
 			
-			if (Mathf.Abs (V3_hidden.x / cellWidthDuration * DurationSmallestUnit + DurationSteps / 2 + 1) + DurationValue != DurationMaxValue) {
+			if (Mathf.Abs (V3_hidden.x / cellWidthDuration * DurationSmallestUnit + DurationSteps / 2 - 1) + DurationValue != DurationMaxValue) {
 				DurationValue = -(V3_hidden.x / cellWidthDuration) * DurationSmallestUnit + DurationSteps / 2 + 1;
 				DurationValue = Mathf.Clamp (DurationValue, DurationMinValue, DurationMaxValue);
 				Duration_Scroll_Set (DurationValue, false);

@@ -219,6 +219,21 @@ public class JobTests : IDisposable {
 	}
 
 	[Fact]
+	public void Job13_Drag_commits_the_value_where_the_strip_stops (){
+		scene.display_Setup_page ();
+		scene_player.Do_Action ("drag duration -200");
+		Assert.Equal ("7 : 00", Counter ());
+		Assert.Contains ("preferedDuration=7", File.ReadAllLines (prefsFile));
+
+		scene_player.Do_Action ("drag duration 3000");
+		Assert.Equal (1.0f, scene.DurationValue);
+
+		scene_player.Do_Action ("drag inspiration -100");
+		Assert.Equal (5.0f, scene.InspirationValue);
+		Assert.Same (scene.pictoEquilibreSpriteDisabled, scene.pictoContainerEquilibre.sprite);
+	}
+
+	[Fact]
 	public void Counter_text_is_minutes_and_seconds_without_hours_or_negatives (){
 		Assert.Equal ("09 : 05", scene_main.Time_to_Str_Min_Sec_2 (545.9f));
 		Assert.Equal ("01 : 40", scene_main.Time_to_Str_Min_Sec_2 (3700));

@@ -73,6 +73,11 @@ namespace UnityEngine {
 		public float height;
 	}
 
+	public struct Vector2 {
+		public float x;
+		public float y;
+	}
+
 	public struct Vector3 {
 		public float x;
 		public float y;

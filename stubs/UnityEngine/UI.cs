@@ -1,4 +1,4 @@
-// Stand-in for Unity's UI (UnityEngine.UI and the Canvas): widgets hold their state, nothing is laid out or drawn.
+// Stand-in for Unity's UI (UnityEngine.UI, the Canvas and the drag events of UnityEngine.EventSystems): widgets hold their state, nothing is laid out or drawn.
 namespace UnityEngine {
 
 	public class RectOffset {
@@ -54,6 +54,21 @@ namespace UnityEngine.UI {
 	}
 
 	public class VerticalLayoutGroup : LayoutGroup {
+	}
+}
+
+namespace UnityEngine.EventSystems {
+
+	public class PointerEventData {
+		public Vector2 position;
+	}
+
+	public interface IBeginDragHandler {
+		void OnBeginDrag (PointerEventData eventData);
+	}
+
+	public interface IEndDragHandler {
+		void OnEndDrag (PointerEventData eventData);
 	}
 }
 
