@@ -17,7 +17,7 @@ namespace UnityEngine {
 
 		// The file is read again whenever the path changes, so each test starts from its own file.
 		private static Dictionary<string, string> Values (){
-			if (values == null || loadedPath != FilePath ()) {
+			if (loadedPath != FilePath ()) {
 				loadedPath = FilePath ();
 				values = new Dictionary<string, string> ();
 				if (File.Exists (loadedPath)) {
