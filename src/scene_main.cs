@@ -223,13 +223,13 @@ public class scene_main : MonoBehaviour {
 		Canvas.ForceUpdateCanvases ();
 
 		// Depending on screen resolution
-		RespirationBar_Height = 1f * instance.RespirationBarRect.rect.height;
+		RespirationBar_Height = instance.RespirationBarRect.rect.height;
 		// The vertical offset is about 9.15% of the bar height, so it scales with screen
 		// resolution; it is recomputed every frame in Update.
 		RespirationBar_Vertical_Offset = Mathf.RoundToInt (0.09154929f * RespirationBar_Height);
 
 		// Calculate amplitude of swing
-		RespirationBar_Move_Lenght = Mathf.RoundToInt(paddingBottomLimit - paddingTopLimit);
+		RespirationBar_Move_Lenght = paddingBottomLimit - paddingTopLimit;
 		
 		initCounters ();
 		// Runs after the counters are measured because the mode setters move the scrolls using the
@@ -242,7 +242,7 @@ public class scene_main : MonoBehaviour {
 	
 	void Update(){			
 		
-		RespirationBar_Height = 1f * instance.RespirationBarRect.rect.height;
+		RespirationBar_Height = instance.RespirationBarRect.rect.height;
 		RespirationBar_Vertical_Offset = Mathf.RoundToInt (0.09154929f * RespirationBar_Height);
 
 		Respi_Barre_Update ();
@@ -1020,8 +1020,8 @@ public class scene_main : MonoBehaviour {
 
 		padding = new RectOffset (RespirationBarMask_VerticalLayoutGroup.padding.left,
 									RespirationBarMask_VerticalLayoutGroup.padding.right,
-									Mathf.RoundToInt(1f * (Bar_Position_Offset - Mathf.RoundToInt(RespirationBar_Vertical_Offset))),
-									-Mathf.RoundToInt(1f * (Bar_Position_Offset - Mathf.RoundToInt(RespirationBar_Vertical_Offset)))
+									Bar_Position_Offset - Mathf.RoundToInt(RespirationBar_Vertical_Offset),
+									-(Bar_Position_Offset - Mathf.RoundToInt(RespirationBar_Vertical_Offset))
 		                ) ;
 
 		RespirationBarMask_VerticalLayoutGroup.padding = padding;
@@ -1095,8 +1095,8 @@ public class scene_main : MonoBehaviour {
 		// Top and bottom padding are always opposite in sign, so the layout shifts the bar without
 		// changing its height.
 		RectOffset padding = new RectOffset (RespirationBarMask_VerticalLayoutGroup.padding.left, RespirationBarMask_VerticalLayoutGroup.padding.right,
-		                                     Mathf.RoundToInt(1f * (Bar_Position_Offset - Mathf.RoundToInt(RespirationBar_Vertical_Offset))),
-		                                     -Mathf.RoundToInt(1f * (Bar_Position_Offset - Mathf.RoundToInt(RespirationBar_Vertical_Offset))));
+		                                     Bar_Position_Offset - Mathf.RoundToInt(RespirationBar_Vertical_Offset),
+		                                     -(Bar_Position_Offset - Mathf.RoundToInt(RespirationBar_Vertical_Offset)));
 
 		
 		// Direction flips only near the turning points: cos > 0 is the upper half of the cycle and
@@ -1228,12 +1228,12 @@ public class scene_main : MonoBehaviour {
 		
 		sec = Mathf.FloorToInt (temps);
 		
-		min = (int)(sec / 60);
-		sec = sec - (int)(min * 60);
+		min = sec / 60;
+		sec = sec - min * 60;
 		
 		// Hours are dropped from the text, so 3700 s shows as 01 : 40.
-		heure = (int)(min / 60);
-		min = min - (int)(heure * 60);
+		heure = min / 60;
+		min = min - heure * 60;
 		
 		string minString = (min.ToString ().Length == 1) ? "0" + min.ToString () : min.ToString ();
 		string secString = (sec.ToString ().Length == 1) ? "0" + sec.ToString () : sec.ToString ();
