@@ -447,9 +447,7 @@ public class scene_main : MonoBehaviour {
 		// Position maps to value as -(x / cellWidth) * unit + steps / 2 + 1; with 1 to 60 minutes
 		// (60 steps), x = 0 gives 31 minutes.
 		if (Mathf.Abs (V3_hidden.x / cellWidthDuration * DurationSmallestUnit + DurationSteps / 2 - 1) + DurationValue != DurationMaxValue) {
-			float tempDurationValue = DurationValue;
-
-			tempDurationValue = -(V3_hidden.x / cellWidthDuration) * DurationSmallestUnit + DurationSteps / 2 + 1;
+			float tempDurationValue = -(V3_hidden.x / cellWidthDuration) * DurationSmallestUnit + DurationSteps / 2 + 1;
 			tempDurationValue = Mathf.Clamp (tempDurationValue, DurationMinValue, DurationMaxValue);
 			// A click sounds only when the value under the cursor changes, not on every drag
 			// event.
@@ -546,9 +544,7 @@ public class scene_main : MonoBehaviour {
 		V3_hidden.x = Mathf.Clamp (V3_hidden.x - (V3_hidden.x % cellWidthInspiration), -(InspirationSteps / 2 + 1) * cellWidthInspiration, InspirationSteps / 2 * cellWidthInspiration);
 
 		if (Mathf.Abs (V3_hidden.x / cellWidthInspiration * InspirationSmallestUnit + InspirationSteps / 2) + InspirationValue != InspirationMaxValue) {
-			float tempInspirationValue = InspirationValue;
-			
-			tempInspirationValue = -(V3_hidden.x / cellWidthInspiration) * InspirationSmallestUnit + InspirationSteps / 2;
+			float tempInspirationValue = -(V3_hidden.x / cellWidthInspiration) * InspirationSmallestUnit + InspirationSteps / 2;
 			tempInspirationValue = Mathf.Clamp (tempInspirationValue, InspirationMinValue, InspirationMaxValue);
 			if (!init && tempInspirationValue != LastInspirationTempValue) {
 				PlayAudioClickCounter ();
@@ -575,15 +571,13 @@ public class scene_main : MonoBehaviour {
 		PlayerPrefs.SetFloat("preferedInspiration", InspirationValue);
 		PlayerPrefs.Save ();
 
-		float value = inspiration;
-
 		Vector3 V3_hidden = instance.scene_setup_inspiration_counter_hidden.localPosition;
 		// Values at or below half the step count land right of center and larger ones left of it;
 		// both branches give the same linear position.
-		if (value <= InspirationSteps / 2) {
-			V3_hidden.x = ((InspirationSteps / 2) - value) / InspirationSmallestUnit * cellWidthInspiration;
+		if (inspiration <= InspirationSteps / 2) {
+			V3_hidden.x = ((InspirationSteps / 2) - inspiration) / InspirationSmallestUnit * cellWidthInspiration;
 		} else {
-			V3_hidden.x = -(value - (InspirationSteps / 2)) / InspirationSmallestUnit * cellWidthInspiration;
+			V3_hidden.x = -(inspiration - (InspirationSteps / 2)) / InspirationSmallestUnit * cellWidthInspiration;
 		}
 		instance.scene_setup_inspiration_counter_gray.transform.DOLocalMoveX (V3_hidden.x, 1f).SetEase (Ease.OutQuint, 1.35f);
 		instance.scene_setup_inspiration_counter_white.transform.DOLocalMoveX (V3_hidden.x, 1f).SetEase (Ease.OutQuint, 1.35f);
@@ -629,9 +623,7 @@ public class scene_main : MonoBehaviour {
 		instance.scene_setup_expiration_counter_white.localPosition = V3_hidden;
 		V3_hidden.x = Mathf.Clamp (V3_hidden.x - (V3_hidden.x % cellWidthExpiration), -(ExpirationSteps / 2 + 1) * cellWidthExpiration, ExpirationSteps / 2 * cellWidthExpiration);
 		if (Mathf.Abs (V3_hidden.x / cellWidthExpiration * ExpirationSmallestUnit + ExpirationSteps / 2) + ExpirationValue != ExpirationMaxValue) {
-			float tempExpirationValue = ExpirationValue;          
-
-			tempExpirationValue = -(V3_hidden.x / cellWidthExpiration) * ExpirationSmallestUnit + ExpirationSteps / 2;
+			float tempExpirationValue = -(V3_hidden.x / cellWidthExpiration) * ExpirationSmallestUnit + ExpirationSteps / 2;
 			tempExpirationValue = Mathf.Clamp (tempExpirationValue, ExpirationMinValue, ExpirationMaxValue);
 			if (!init && tempExpirationValue != LastExpirationTempValue) {
 				PlayAudioClickCounter ();
@@ -659,12 +651,11 @@ public class scene_main : MonoBehaviour {
 		PlayerPrefs.SetFloat("preferedExpiration", ExpirationValue);
 		PlayerPrefs.Save ();
 
-		float value = expiration;		
 		Vector3 V3_hidden = instance.scene_setup_expiration_counter_hidden.localPosition;
-		if (value <= ExpirationSteps / 2) {
-			V3_hidden.x = ((ExpirationSteps / 2) - value) / ExpirationSmallestUnit * cellWidthExpiration;
+		if (expiration <= ExpirationSteps / 2) {
+			V3_hidden.x = ((ExpirationSteps / 2) - expiration) / ExpirationSmallestUnit * cellWidthExpiration;
 		} else {
-			V3_hidden.x = -(value - (ExpirationSteps / 2)) / ExpirationSmallestUnit * cellWidthExpiration;
+			V3_hidden.x = -(expiration - (ExpirationSteps / 2)) / ExpirationSmallestUnit * cellWidthExpiration;
 		}
 		instance.scene_setup_expiration_counter_gray.transform.DOLocalMoveX (V3_hidden.x, 1f).SetEase (Ease.OutQuint, 1.35f);
 		instance.scene_setup_expiration_counter_white.transform.DOLocalMoveX (V3_hidden.x, 1f).SetEase (Ease.OutQuint, 1.35f);
@@ -1219,7 +1210,6 @@ public class scene_main : MonoBehaviour {
 
 	public static string Time_to_Str_Min_Sec_2(float temps){
 		int min, sec, heure;
-		string retour;
 		
 		// Negative time shows as 00 : 00 rather than with negative digits.
 		if (temps < 0) {
@@ -1238,8 +1228,6 @@ public class scene_main : MonoBehaviour {
 		string minString = (min.ToString ().Length == 1) ? "0" + min.ToString () : min.ToString ();
 		string secString = (sec.ToString ().Length == 1) ? "0" + sec.ToString () : sec.ToString ();
 
-		retour = minString + " : " + secString;
-
-		return retour;
+		return minString + " : " + secString;
 	}
 }
