@@ -740,17 +740,17 @@ public class scene_main : MonoBehaviour {
 
 	/* Mode Training */
 	public void toggleTrainingMode(bool init = false){
-		bool boolLocal;
+		bool skip;
 
 		if (init) {
 			// With init the test is inverted, so startup calls act only on the mode that is
 			// already flagged, restoring the saved mode and its settings.
-			boolLocal = !TrainingMode;
+			skip = !TrainingMode;
 		} else {
-			boolLocal = TrainingMode;
+			skip = TrainingMode;
 		}
 
-		if (!boolLocal) {
+		if (!skip) {
 
 			if (!init)
 				PlayAudioClickButton ();
@@ -792,15 +792,15 @@ public class scene_main : MonoBehaviour {
 
 	/* Mode Equilibre */
 	public void toggleEquilibreMode(bool init = false){
-		bool boolLocal;
+		bool skip;
 
 		if (init) {
-			boolLocal = !EquilibreMode;
+			skip = !EquilibreMode;
 		} else {
-			boolLocal = EquilibreMode;
+			skip = EquilibreMode;
 		}
 
-		if (!boolLocal) {
+		if (!skip) {
 			if (!init)
 				PlayAudioClickButton ();
 			
@@ -849,15 +849,15 @@ public class scene_main : MonoBehaviour {
 
 	/* Mode Relaxant */
 	public void toggleRelaxantMode(bool init = false){
-		bool boolLocal;
+		bool skip;
 
 		if (init) {
-			boolLocal = !RelaxantMode;
+			skip = !RelaxantMode;
 		} else {
-			boolLocal = RelaxantMode;
+			skip = RelaxantMode;
 		}
 
-		if (!boolLocal) {
+		if (!skip) {
 			if (!init)
 				PlayAudioClickButton ();
 
@@ -900,15 +900,15 @@ public class scene_main : MonoBehaviour {
 
 	/* Mode Dynamisant */
 	public void toggleDynamisantMode(bool init = false){
-		bool boolLocal;
+		bool skip;
 
 		if (init) {
-			boolLocal = !DynamisantMode;
+			skip = !DynamisantMode;
 		} else {
-			boolLocal = DynamisantMode;
+			skip = DynamisantMode;
 		}
 
-		if (!boolLocal) {
+		if (!skip) {
 			if (!init)
 				PlayAudioClickButton ();
 
@@ -1026,12 +1026,12 @@ public class scene_main : MonoBehaviour {
 			return;
 		
 		if (TrainingMode) {
-			float val = Time.time - Respi_Play_Time;
+			float elapsed = Time.time - Respi_Play_Time;
 
 			// Training ramps both phases linearly from 2 s to 5 s across the session; with a 10
 			// minute session, after 300 s each phase lasts 3.5 s.
-			InspirationValue = 2.0f + 3.0f * val / (DurationValue * 60.0f);
-			ExpirationValue = 2.0f + 3.0f * val / (DurationValue * 60.0f);
+			InspirationValue = 2.0f + 3.0f * elapsed / (DurationValue * 60.0f);
+			ExpirationValue = 2.0f + 3.0f * elapsed / (DurationValue * 60.0f);
 		}
 
 		if (RespiDirection == 1.0f) {    
